@@ -28,7 +28,7 @@ public class MainMenu : MonoBehaviour {
 
 	public void RateGame()
 	{
-		
+		Application.OpenURL (PlayStoreLink);
 	}
 
 	public void btnNext()
