@@ -181,7 +181,9 @@ public static class Game {
 			image.currentCar = i;
 			image.keyClock = i > 0;
 			Slots (image, slots);
-			Set (image, "clockImage", Obj ("Lock", cars [i].gameObject));
+			GameObject locked = Obj ("Lock", cars [i].gameObject);
+			locked.SetActive (false);
+			Set (image, "clockImage", locked);
 		}
 		Slots (choose, slots);
 		Set (choose, "image", cars);

@@ -90,7 +90,7 @@ public class Jobs {
 		Prefs (("car2", 0), ("car3", 1), ("car4", 0));
 		Load (1, "click Left");
 		Assert.NotEqual (Find ("SlotRight").transform.position, Find ("Car0").transform.position);
-		Run ("click Left", "wait 1");
+		Run ("click Right", "wait 1");
 		string [] slots = { "SlotRight", "SlotMid", "SlotLeft", "SlotBehind" };
 		for (int i = 0; i < 4; i++) {
 			Assert.Equal (slots [i], Find ("Car" + i).transform.parent.gameObject.name);
@@ -161,6 +161,8 @@ public class Jobs {
 
 	[Fact]
 	public void LoadingRisesThenLoadsTheLevel () {
+		// Music that a level has just begun to fade must be gone before the menus make it anew.
+		Load (2, "wait 1.1");
 		Prefs (("currentLevel", 2));
 		Load (3, "wait 0.3");
 		Assert.Equal ((3, "32%"), (Application.loadedLevel, Text ("Percent")));
@@ -205,7 +207,7 @@ public class Jobs {
 		Load (4, "press Left", "press Right");
 		CarUserControl control = Find ("Car0").GetComponent<CarUserControl> ();
 		Assert.True (control.m_isLeft && control.m_isRight);
-		Run ("release Right");
+		Run ("release Left");
 		Assert.False (control.m_isLeft || control.m_isRight);
 		Run ("press Throttle");
 		Assert.Equal ((1, true), (control.m_iGear, control.m_isThrottle));
@@ -261,7 +263,7 @@ public class Jobs {
 	public void WinPaysAndUnlocksTheNextLevel () {
 		foreach (var (level, current, next) in new [] { (3, 3, 4), (5, 3, 5), (10, 10, 10) }) {
 			Prefs (("money", 100), ("Level", level), ("currentLevel", current), ("currentCar", 0));
-			Load (current + 3, "click OK", "touch Car0 Finish");
+			Load (current + 3, "click OK", "press Nitro", "wait 0.1", "touch Car0 Finish");
 			Assert.Equal (("Get $" + (400 + 100 * current), 500 + 100 * current, next), (Text ("Completed"), PlayerPrefs.GetInt ("money"), PlayerPrefs.GetInt ("Level")));
 		}
 		Assert.Null (Find ("Finish"));
@@ -273,6 +275,7 @@ public class Jobs {
 		Load (4, "touch Roof Road", "touch Car0 Finish");
 		Assert.Equal (0, PlayerPrefs.GetInt ("money"));
 		Assert.Null (Find ("CompletedBoard"));
+		Assert.NotNull (Find ("Finish"));
 	}
 
 	[Fact]
@@ -301,12 +304,15 @@ public class Jobs {
 
 	[Fact]
 	public void OneAdListenerRequestsTheNextAd () {
-		string menu = Load (0);
-		Assert.Single (menu.Split ('\n'), line => line.Contains ("OnReceiveAdInterstitial"));
+		Load (0);
+		Load (1);
 		Assert.Equal (1, Count<AdmobAdListener> ());
-		string shown = Capture (AdmobAd.Instance ().ShowInterstitialAd);
-		Assert.Matches ("OnDismissScreenInterstitial.*\\n.*OnReceiveAdInterstitial", shown);
-		string failed = Capture (() => AdmobAdAgent.OnFailedToReceiveAdInterstitial ("no fill"));
-		Assert.Matches ("Error: no fill\\n.*OnReceiveAdInterstitial", failed);
+		Assert.Single (Load (0).Split ('\n'), line => line.Contains ("OnReceiveAdInterstitial"));
+		Assert.Equal (1, Count<AdmobAdListener> ());
+		string listener = "AdmobAdListener - ", receive = listener + "OnReceiveAdInterstitial() Fired.\n";
+		Assert.Equal (listener + "OnPresentScreenInterstitial() Fired.\n" + listener + "OnDismissScreenInterstitial() Fired.\n" + receive,
+			Capture (AdmobAd.Instance ().ShowInterstitialAd));
+		Assert.Equal (listener + "OnFailedToReceiveAdInterstitial() Fired. Error: no fill\n" + receive,
+			Capture (() => AdmobAdAgent.OnFailedToReceiveAdInterstitial ("no fill")));
 	}
 }
