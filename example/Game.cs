@@ -2,6 +2,7 @@
 // fields as a scene file would (art is blank placeholders), runs frames and takes typed commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -37,28 +38,28 @@ public static class Game {
 
 	public static void Command (string line) {
 		string [] w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
-		bool done = w.Length == 0;
-		if (w.Length == 2 && w [0] == "wait" && float.TryParse (w [1], out float seconds)) {
+		string verb = w.Length > 0 ? w [0] : "";
+		bool done = false;
+		if (verb == "wait" && w.Length == 2 && float.TryParse (w [1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
 			PlayerLoop.Run (seconds);
-			return;
-		} else if (w.Length == 2 && w [0] == "click") {
+		} else if (verb == "click" && w.Length == 2) {
 			done = Click (w [1]);
-		} else if (w.Length == 2 && (w [0] == "press" || w [0] == "release")) {
+		} else if ((verb == "press" || verb == "release") && w.Length == 2) {
 			GameObject g = Find (holds.Keys, w [1]);
 			if (done = g) {
-				holds [g] [w [0] == "press" ? 0 : 1] (new BaseEventData ());
+				holds [g] [verb == "press" ? 0 : 1] (new BaseEventData ());
 			}
-		} else if (w.Length == 3 && (w [0] == "touch" || w [0] == "hit")) {
+		} else if ((verb == "touch" || verb == "hit") && w.Length == 3) {
 			GameObject a = Find (PlayerLoop.all, w [1]), b = a ? Find (PlayerLoop.all, w [2]) : null;
 			if (done = b && a.GetComponent<Collider> () && b.GetComponent<Collider> ()) {
-				PlayerLoop.Touch (a, b, w [0] == "hit");
+				PlayerLoop.Touch (a, b, verb == "hit");
 			} else if (b) {
 				Console.WriteLine ("both need a collider");
 			}
-		} else if (w.Length == 1 && w [0] == "show") {
+		} else if (verb == "show" && w.Length == 1) {
 			Show ();
 			done = true;
-		} else if (!done) {
+		} else if (w.Length > 0) {
 			Console.WriteLine ("unknown command: " + line + " (click, press, release, wait, touch, hit, show)");
 		}
 		if (done) {
