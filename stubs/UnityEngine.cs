@@ -315,12 +315,18 @@ namespace UnityEngine {
 			}
 		}
 
+		static void Disable (Behaviour b) {
+			if (b.awake && b.enabled) {
+				Send (b, "OnDisable");
+			}
+		}
+
 		internal static void Toggle (GameObject g, bool on) {
 			foreach (Component c in g.comps.ToArray ()) {
 				if (c is Behaviour b && on) {
 					Enable (b);
-				} else if (c is Behaviour d && d.awake && d.enabled) {
-					Send (d, "OnDisable");
+				} else if (c is Behaviour d) {
+					Disable (d);
 				}
 			}
 			for (int i = 0; i < g.transform.childCount; i++) {
@@ -345,8 +351,8 @@ namespace UnityEngine {
 				g.comps.ForEach (c => c.destroyed = true);
 				all.Remove (g);
 			} else if (o is Component c) {
-				if (c is Behaviour b && b.awake && b.enabled && c.gameObject.activeInHierarchy) {
-					Send (b, "OnDisable");
+				if (c is Behaviour b && c.gameObject.activeInHierarchy) {
+					Disable (b);
 				}
 				c.gameObject.comps.Remove (c);
 			}
@@ -391,12 +397,13 @@ namespace UnityEngine {
 					}
 				}
 			}
-			foreach (var t in timers.ToArray ()) {
-				timers.Remove (t);
-				if (t.wait - Time.deltaTime > 0) {
-					timers.Add ((t.wait - Time.deltaTime, t.then));
+			var running = timers.ToArray ();
+			timers.Clear ();
+			foreach (var (wait, then) in running) {
+				if (wait - Time.deltaTime > 0) {
+					timers.Add ((wait - Time.deltaTime, then));
 				} else {
-					t.then ();
+					then ();
 				}
 			}
 			Flush ();
