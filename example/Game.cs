@@ -287,6 +287,7 @@ public static class Game {
 		player.m_CarUserControl = car.AddComponent<CarUserControl> ();
 		player.m_CarAudio = car.AddComponent<CarAudio> ();
 		player.m_CarAudio.m_LowAccel = car.AddComponent<AudioSource> ();
+		player.m_CarAudio.m_LowDecel = car.AddComponent<AudioSource> ();
 		player.m_CarAudio.m_HighAccel = car.AddComponent<AudioSource> ();
 		player.m_CarAudio.m_HighDecel = car.AddComponent<AudioSource> ();
 		player.m_Rigidbody = car.AddComponent<Rigidbody> ();

@@ -55,7 +55,7 @@ public class V_CarPlayer : MonoBehaviour,I_Game
 
 		Destroy(m_CarAudio.m_LowAccel);
 		Destroy(m_CarAudio.m_HighAccel);
-		Destroy(m_CarAudio.m_HighDecel);
+		Destroy(m_CarAudio.m_LowDecel);
 		Destroy(m_CarAudio.m_HighDecel);
 		Destroy(m_CarAudio);
 

@@ -136,8 +136,8 @@ public class V_SceneGame : MonoBehaviour,I_Game
 			}
 			m_rtfNitro.sizeDelta=new Vector2(m_rtfNitro.sizeDelta.x,fHealth);
 
-			// Force is along this scene object's forward axis, not the car's.
-			v_CarPlayer.m_Rigidbody.AddForce(transform.forward * 25000.0f);
+			// Force is along the car's forward axis.
+			v_CarPlayer.m_Rigidbody.AddForce(v_CarPlayer.transform.forward * 25000.0f);
 			v_CarPlayer.m_goNitroParticles.SetActive(true);
 		} else {
 			v_CarPlayer.m_goNitroParticles.SetActive(false);
@@ -194,7 +194,7 @@ public class V_SceneGame : MonoBehaviour,I_Game
 
 		missionCompletedBoard.SetActive (true);
 
-		int current = PlayerPrefs.GetInt ("currentLevel");
+		int current = PlayerPrefs.GetInt ("currentLevel", 1);
 
 		// Reward grows with level: level 3 pays 400 + 300 = 700.
 		int money = 400 + 100*current;
@@ -205,7 +205,7 @@ public class V_SceneGame : MonoBehaviour,I_Game
 		PlayerPrefs.SetInt("money", (money + PlayerPrefs.GetInt("money")));
 
 		// Unlocks the next level only when this is the highest level reached, capped at level 10.
-		if (PlayerPrefs.GetInt ("Level") == current && current < 10) {
+		if (PlayerPrefs.GetInt ("Level", 1) == current && current < 10) {
 			PlayerPrefs.SetInt ("Level", current + 1);
 		}
 

@@ -14,7 +14,7 @@ namespace UnityStandardAssets.Vehicles.Car {
 	}
 
 	public class CarAudio : MonoBehaviour {
-		public AudioSource m_LowAccel, m_HighAccel, m_HighDecel;
+		public AudioSource m_LowAccel, m_LowDecel, m_HighAccel, m_HighDecel;
 	}
 }
 

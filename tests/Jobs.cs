@@ -198,7 +198,7 @@ public class Jobs {
 		Run ("wait 5.6");
 		Assert.Equal ("00", Text ("Time"));
 		Assert.NotNull (Find ("FailedBoard"));
-		Assert.False (car.m_CarUserControl || car.m_CarController || car.m_CarAudio || car.m_CarAudio.m_LowAccel || car.m_goNitroParticles || car.v_CarPlayerColliderLoses [0] || car.enabled);
+		Assert.False (car.m_CarUserControl || car.m_CarController || car.m_CarAudio || car.m_CarAudio.m_LowAccel || car.m_CarAudio.m_LowDecel || car.m_goNitroParticles || car.v_CarPlayerColliderLoses [0] || car.enabled);
 	}
 
 	[Fact]
@@ -224,7 +224,9 @@ public class Jobs {
 		float height = Find ("NitroBar").GetComponent<RectTransform> ().sizeDelta.y;
 		Assert.InRange (height, 40, 50);
 		Assert.NotNull (Find ("NitroParticles"));
-		Assert.True (Find ("Car0").GetComponent<Rigidbody> ().velocity.z > 0);
+		// The car stands turned 30 degrees to the right: the push goes along its heading.
+		Vector3 velocity = Find ("Car0").GetComponent<Rigidbody> ().velocity;
+		Assert.True (velocity.x > 0 && velocity.z > velocity.x);
 		Run ("release Nitro");
 		Assert.Null (Find ("NitroParticles"));
 		Run ("press Nitro", "wait 1");
@@ -271,6 +273,12 @@ public class Jobs {
 		Assert.True (Find ("Car0").GetComponent<MissionComplete> ().getKeyComplete ());
 		Assert.Contains ("OnPresentScreenInterstitial", Run ("click Continue"));
 		Assert.Equal (2, Application.loadedLevel);
+		// A new install that starts level 1 with no level stored wins it as level 1.
+		PlayerPrefs.DeleteKey ("Level");
+		PlayerPrefs.DeleteKey ("currentLevel");
+		Prefs (("money", 0));
+		Load (4, "click OK", "touch Car0 Finish");
+		Assert.Equal (("Get $500", 500, 2), (Text ("Completed"), PlayerPrefs.GetInt ("money"), PlayerPrefs.GetInt ("Level")));
 		Prefs (("money", 0), ("currentLevel", 1));
 		Load (4, "touch Roof Road", "touch Car0 Finish");
 		Assert.Equal (0, PlayerPrefs.GetInt ("money"));
