@@ -147,7 +147,7 @@ public static class Game {
 			Set (loading, "txtPersent", Add<Text> ("Percent"));
 			Set (loading, "m_Light", Add<Image> ("Bar"));
 		} else {
-			Level (root.AddComponent<V_SceneGame> (), root.AddComponent<GamneMana> ());
+			Level (root.AddComponent<V_SceneGame> (), root.AddComponent<GameManager> ());
 		}
 	}
 
@@ -229,9 +229,9 @@ public static class Game {
 		Clickable (Obj ("Back"), select.btnBack);
 	}
 
-	static void Level (V_SceneGame game, GamneMana mana) {
+	static void Level (V_SceneGame game, GameManager manager) {
 		game.missionBoard = Obj ("MissionBoard");
-		mana.txt_mission = Add<Text> ("MissionText", game.missionBoard);
+		manager.txt_mission = Add<Text> ("MissionText", game.missionBoard);
 		Clickable (Obj ("OK", game.missionBoard), game.okMission);
 		game.pauseBoard = Board ("PauseBoard", game);
 		Clickable (Obj ("Resume", game.pauseBoard), game.resumeClick);
@@ -261,9 +261,9 @@ public static class Game {
 		holds [Obj ("Nitro")] = new Action<BaseEventData> [] { game.Nitro_OnPointerDown, game.Nitro_OnPointerUp };
 		Clickable (Obj ("Camera"), game.ButtonChangeCamera_OnClick);
 		Clickable (Obj ("Pause"), game.pauseClick);
-		mana.carArr = new GameObject [4];
+		manager.carArr = new GameObject [4];
 		for (int i = 0; i < 4; i++) {
-			mana.carArr [i] = Car ("Car" + i, game);
+			manager.carArr [i] = Car ("Car" + i, game);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class Mission {
 		"With slanting terrain and numerous obstacles, you have to overcome all and finish in 60 seconds. ",
 		"You must conquer a required height, pass the slopes and avoid the obstacles on the road. You have 90 seconds to finish all."};
 	/// <summary>
-	/// Level 10 is 90 here but 60 in GamneMana's text, so the two sources can differ.
+	/// Level 10 is 90 here but 60 in GameManager's text, so the two sources can differ.
 	/// </summary>
 	public int[] timeMission =  { 60, 60, 60, 90, 60, 60, 90, 30, 60, 90};
 	public int[] lapMission =  { 2, 1, 1, 2, 2, 3, 1, 2, 2, 4 };

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-public class GamneMana : MonoBehaviour {
+public class GameManager : MonoBehaviour {
 	public Text txt_mission;
 	public GameObject[] carArr;
 	// Use this for initialization
