@@ -44,13 +44,13 @@ public class AudioSound : MonoBehaviour
 	public void ButtonClickSound ()
 	{
 		// Each click sound gets its own object, which DestroyAfterSecond removes.
-		AudioSource a=new GameObject ().AddComponent<AudioSource> ();
-		a.gameObject.AddComponent<DestroyAfterSecond> ();
+		AudioSource clickSource=new GameObject ().AddComponent<AudioSource> ();
+		clickSource.gameObject.AddComponent<DestroyAfterSecond> ();
 
 		if (buttonClickSound) {
-			a.PlayOneShot (buttonClickSound);
+			clickSource.PlayOneShot (buttonClickSound);
 		}
 	
-		DontDestroyOnLoad (a);
+		DontDestroyOnLoad (clickSource);
 	}
 }

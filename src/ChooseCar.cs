@@ -100,9 +100,9 @@ public class ChooseCar : MonoBehaviour {
 		// The car image parented under the middle slot is the one selected.
 		imageCenter = parentMid.transform.GetChild (0).gameObject;
 
-		bool unclock = imageCenter.GetComponent<CurrentImage> ().getKeyClock ();
+		bool keyClock = imageCenter.GetComponent<CurrentImage> ().getKeyClock ();
 
-		if (!unclock) {
+		if (!keyClock) {
 			// A car that is not locked is saved as the current car and the next scene loads.
 			PlayerPrefs.SetInt ("currentCar", imageCenter.GetComponent<CurrentImage> ().GetCurrentImage ());
 			Application.LoadLevel (Application.loadedLevel + 1);

@@ -5,19 +5,19 @@ using UnityEngine.UI;
 
 public class LoadingProcess : MonoBehaviour {
 
-	private float M_Percent;
+	private float m_Percent;
 	[SerializeField] Text txtPersent;
 	[SerializeField] Image m_Light;
 	// Use this for initialization
 	void Start () {
-		StartCoroutine (Gaming());
+		StartCoroutine (LoadCurrentLevel());
 	}
 
 	/// <summary>
 	/// Waits one second, then loads scene index level + 3, so level 1 loads scene 4 and level 10
 	/// loads scene 13.
 	/// </summary>
-	IEnumerator Gaming()
+	IEnumerator LoadCurrentLevel()
 	{
 		yield return new WaitForSeconds (1f);
 		// Has no default, so no scene loads when currentLevel is 0 or above 10.
@@ -59,24 +59,24 @@ public class LoadingProcess : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Once it reaches 100 the bar stops updating.
-		if (M_Percent >= 100) {
+		if (m_Percent >= 100) {
 			return;
 		}
 		// Rises 100 percent per second by itself but stops near 90, for example 0.5 s gives 50.
-		if (M_Percent < 90) {
-			M_Percent += Time.deltaTime *100;
+		if (m_Percent < 90) {
+			m_Percent += Time.deltaTime *100;
 		}
 
 		// The bar jumps to 100 only when no object named "bgSound" is found.
 		if (!GameObject.Find ("bgSound")) {
-			M_Percent = 100;
+			m_Percent = 100;
 		}
-		if (M_Percent >= 100) {
-			M_Percent = 100;
+		if (m_Percent >= 100) {
+			m_Percent = 100;
 		}
-		txtPersent.text = M_Percent.ToString ("f0")+"%";
+		txtPersent.text = m_Percent.ToString ("f0")+"%";
 
-		m_Light.fillAmount = M_Percent/100;
+		m_Light.fillAmount = m_Percent/100;
 	}
 	void FixedUpdate()
 	{

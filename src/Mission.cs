@@ -7,7 +7,7 @@ public class Mission {
 	public string defaultString = "SELECT YOUR LEVEL !!!" +
 		"\nNOTE : TAP THE IMAGE TO VIEW MISSION'S DETAIL";
 	public string selectAgain = "THIS IS LOCKED LEVEL";
-	public string[] mision = { 
+	public string[] mission = { 
 		"You have to conquer and finish the steep terrain in 60 seconds.",
 		"You have to overcome the sloping road and some obstacles. Make sure that you finish stage ahead in 60 seconds.",
 		"You have 60 second to overcome and finish the sloping roads. Use Nitro to speed up faster.",

@@ -80,9 +80,9 @@ public class V_CarPlayer : MonoBehaviour,I_Game
 			}
 		}
 		// Detaching first keeps the wheel meshes alive when their old parent is destroyed.
-		Transform trf1=m_CarController.m_WheelMeshes[0].transform.parent;
-		trf1.DetachChildren();
-		Destroy(trf1.gameObject);
+		Transform trfWheelMeshes=m_CarController.m_WheelMeshes[0].transform.parent;
+		trfWheelMeshes.DetachChildren();
+		Destroy(trfWheelMeshes.gameObject);
 
 		// Called last because the wheel arrays of the car controller are still read above.
 		OnZeroSecond();

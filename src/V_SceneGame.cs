@@ -127,14 +127,14 @@ public class V_SceneGame : MonoBehaviour,I_Game
 
 		if (m_bNitro) 
 		{
-			float fHealth=m_rtfNitro.sizeDelta.y;
+			float fNitro=m_rtfNitro.sizeDelta.y;
 			// The bar drains 100 height units per second; at 0 nitro turns itself off.
-			fHealth-=Time.deltaTime*100;
-			if (fHealth<0) {
-				fHealth=0;
+			fNitro-=Time.deltaTime*100;
+			if (fNitro<0) {
+				fNitro=0;
 				m_bNitro=false;
 			}
-			m_rtfNitro.sizeDelta=new Vector2(m_rtfNitro.sizeDelta.x,fHealth);
+			m_rtfNitro.sizeDelta=new Vector2(m_rtfNitro.sizeDelta.x,fNitro);
 
 			// Force is along the car's forward axis.
 			v_CarPlayer.m_Rigidbody.AddForce(v_CarPlayer.transform.forward * 25000.0f);
