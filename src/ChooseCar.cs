@@ -104,13 +104,13 @@ public class ChooseCar : MonoBehaviour {
 
 		if (!keyClock) {
 			// A car that is not locked is saved as the current car and the next scene loads.
-			PlayerPrefs.SetInt ("currentCar", imageCenter.GetComponent<CurrentImage> ().GetCurrentImage ());
+			PlayerPrefs.SetInt ("currentCar", imageCenter.GetComponent<CurrentImage> ().getCurrentCar ());
 			Application.LoadLevel (Application.loadedLevel + 1);
 		} else {
 			
-			if (imageCenter.GetComponent<CurrentImage> ().GetCurrentImage () == 2) {
+			if (imageCenter.GetComponent<CurrentImage> ().getCurrentCar () == 2) {
 			
-			} else if (imageCenter.GetComponent<CurrentImage> ().GetCurrentImage () == 3) {
+			} else if (imageCenter.GetComponent<CurrentImage> ().getCurrentCar () == 3) {
 				
 			}
 		}

@@ -140,11 +140,4 @@ public class CurrentImage : MonoBehaviour {
 	{
 		return keyClock;
 	}
-	/// <summary>
-	/// Returns currentCar, the same value as getCurrentCar, not currentImage.
-	/// </summary>
-	public int GetCurrentImage()
-	{
-		return currentCar;
-	}
 }

@@ -51,7 +51,7 @@ public class V_CarPlayer : MonoBehaviour,I_Game
 		}
 		// Destroying the particle object before the scene's next FixedUpdate would make its
 		// SetActive calls hit a destroyed object.
-		Destroy(m_goNitroParticles.gameObject);
+		Destroy(m_goNitroParticles);
 
 		Destroy(m_CarAudio.m_LowAccel);
 		Destroy(m_CarAudio.m_HighAccel);

@@ -188,7 +188,7 @@ public class V_SceneGame : MonoBehaviour,I_Game
 			}
 		}
 		
-		if (missionCompletedBoard.gameObject.activeSelf) {
+		if (missionCompletedBoard.activeSelf) {
 			return;
 		}
 
@@ -254,7 +254,7 @@ public class V_SceneGame : MonoBehaviour,I_Game
 	}
 
 	public void okMission(){
-		Destroy (missionBoard.gameObject);
+		Destroy (missionBoard);
 	}
 
 	public void okMissionCompleted () {

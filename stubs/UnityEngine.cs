@@ -29,7 +29,6 @@ namespace UnityEngine {
 		internal bool kept;
 		public bool activeSelf { get; private set; } = true;
 		public bool activeInHierarchy => activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
-		public GameObject gameObject => this;
 
 		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) {

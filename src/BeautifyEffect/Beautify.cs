@@ -1,5 +1,4 @@
 using UnityEngine;
-using PostProcessing=BeautifyEffect;
 
 namespace BeautifyEffect {
 	/// <summary>
