@@ -1,4 +1,4 @@
-// One test for each job of shared/jobs.md, driving the game through the example's scenes and
+// One test for each job the game does, driving it through the example's scenes and
 // commands. The tests share one game world, as the game does, and move with its own scene loads.
 using System;
 using System.IO;
